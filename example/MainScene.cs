@@ -35,8 +35,8 @@ public static class MainScene
         var consent = Add("ConsentManager", null, typeof(ConsentManager)).GetComponent<ConsentManager>();
         consent.consentDialog = Add("ConsentDialog", canvas);
         consent.consentDialog.SetActive(false);
-        Toggle("AdsToggle", consent.consentDialog);
-        Toggle("NotificationsToggle", consent.consentDialog);
+        consent.relevantAdsToggle = Toggle("AdsToggle", consent.consentDialog);
+        consent.notificationsToggle = Toggle("NotificationsToggle", consent.consentDialog);
         Button("ApplyButton", consent.consentDialog).OnTap(consent.ApplyConsent);
         Button("PrivacyButton", canvas).OnTap(consent.ShowConsentDialog);
 
@@ -143,7 +143,7 @@ public static class MainScene
     }
 
     // A switch: its background on the button, a border, and a circle that sits left when off.
-    static void Toggle(string name, GameObject parent)
+    static CustomToggle Toggle(string name, GameObject parent)
     {
         var toggle = Button(name, parent, typeof(CustomToggle)).GetComponent<CustomToggle>();
         toggle.toggleBackground = toggle.GetComponent<Image>();
@@ -153,5 +153,6 @@ public static class MainScene
         toggle.toggleBackgroundEnabled = toggle.toggleBorderEnabled = new Color(0.3f, 0.85f, 0.4f);
         toggle.toggleBackgroundDisabled = toggle.toggleBorderDisabled = new Color(0.8f, 0.8f, 0.8f);
         toggle.toggleCircleEnabled = toggle.toggleCircledDisabled = new Color(1, 1, 1);
+        return toggle;
     }
 }

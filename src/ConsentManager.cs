@@ -9,9 +9,11 @@ using UnityEngine.UI;
 public class ConsentManager : MonoBehaviour {
     public static ConsentManager Instance = null;
 
-    public ConsentData ConsentData;
+    public ConsentData ConsentData = new ConsentData();
 
     public GameObject consentDialog;
+    public CustomToggle relevantAdsToggle;
+    public CustomToggle notificationsToggle;
 
     /// <summary>
     /// Snapshots taken when the dialog opens, so ApplyConsent can tell whether a choice changed and
@@ -34,7 +36,11 @@ public class ConsentManager : MonoBehaviour {
     // Start is called before the first frame update
     void Start()
     {
-        
+        relevantAdsToggle.OnToggleEnabled += () => ConsentData.relevantAds = ConsentStatus.Granted;
+        relevantAdsToggle.OnToggleDisabled += () => ConsentData.relevantAds = ConsentStatus.Revoked;
+        notificationsToggle.OnToggleEnabled += () => ConsentData.notifications = ConsentStatus.Granted;
+        notificationsToggle.OnToggleDisabled += () => ConsentData.notifications = ConsentStatus.Revoked;
+
         //check if has data
         if (!System.IO.File.Exists(ConsentDataPath()))
         {
@@ -44,8 +50,8 @@ public class ConsentManager : MonoBehaviour {
         else
         {
             Debug.Log("GameData file has been detected => pull");
-            // If the file exists but cannot be read, ConsentData keeps its prior value, which may
-            // be null before the check below.
+            // If the file exists but cannot be read, ConsentData keeps its prior value, a new
+            // instance whose choices are still Unknown.
             Pull();
         }
 
@@ -67,6 +73,8 @@ public class ConsentManager : MonoBehaviour {
         // Must run before the dialog is shown; ApplyConsent compares against these values.
         lastValueRelevantAds = ConsentData.relevantAds;
         lastValueNotification = ConsentData.notifications;
+        relevantAdsToggle.SetDefault(ConsentData.relevantAds == ConsentStatus.Granted);
+        notificationsToggle.SetDefault(ConsentData.notifications == ConsentStatus.Granted);
 
         consentDialog.SetActive(true);
     }

@@ -197,4 +197,35 @@ public class SceneTests
         Get<ForceUserToWatch>("WatchPanel").StartTheCountdown(0);
         Assert.True(Find("WatchCloseButton").activeSelf);
     }
+
+    [Fact]
+    public void ConsentIsAskedOnceThenSavedAndApplied()
+    {
+        Launch();
+        Assert.True(Find("ConsentDialog").activeSelf);
+        string applied = Run("click AdsToggle", "wait 0.5", "click NotificationsToggle", "wait 0.5", "click NotificationsToggle", "wait 0.5", "click ApplyButton");
+        Assert.False(Find("ConsentDialog").activeSelf);
+        Assert.True(AdmobManager.Instance.init);
+        Assert.Contains("banner requested, consent True", applied);
+        Assert.Contains("notifications consent revoked", applied);
+        Assert.DoesNotContain("OneSignal", applied);
+        Assert.Contains("Push succeeded", applied);
+
+        Assert.Contains("banner requested, consent True", Launch());
+        Assert.False(Find("ConsentDialog").activeSelf);
+        Run("click PrivacyButton", "wait 0.1");
+        Assert.Equal((true, false), (Get<CustomToggle>("AdsToggle").isEnabled, Get<CustomToggle>("NotificationsToggle").isEnabled));
+        string changed = Run("click AdsToggle", "click NotificationsToggle", "wait 0.5", "click ApplyButton");
+        Assert.Contains("banner requested, consent False", changed);
+        Assert.Contains("interstitial requested, consent False", changed);
+        Assert.Contains("OneSignal: user consent True", changed);
+    }
+
+    [Fact]
+    public void UnreadableConsentFileShowsTheDialog()
+    {
+        File.WriteAllText(ConsentPath, "not consent");
+        Assert.Contains("Pull failed", Launch());
+        Assert.True(Find("ConsentDialog").activeSelf);
+    }
 }
