@@ -43,11 +43,12 @@ public class MomoTrapButton : MonoBehaviour
     IEnumerator ResetButton(float delay, int i)
     {
         yield return new WaitForSeconds(delay);
-        // Only the coroutine from the latest play resets the sprite; a stopped or restarted sound
-        // leaves older timers doing nothing.
+        // Only the coroutine from the latest play resets the sprite and the state, so the next tap
+        // plays again; a stopped or restarted sound leaves older timers doing nothing.
         if (playing && i == this.i)
         {
             GetComponent<Image>().sprite = spritePlay;
+            playing = false;
         }
     }
 }

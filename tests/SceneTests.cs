@@ -103,6 +103,8 @@ public class SceneTests
         Assert.Equal(("play", false), Trap());
         Run("click MomoTrapButton", "wait 4.1");
         Assert.Equal(("play", false), Trap());
+        Run("click MomoTrapButton");
+        Assert.Equal(("stop", true), Trap());
     }
 
     [Fact]
