@@ -171,11 +171,7 @@ namespace UnityEngine
         /// <summary>Destroys everything, as when the game is launched anew.</summary>
         public static void Reset()
         {
-            foreach (var g in scene)
-            {
-                g.destroyed = true;
-                g.components.ForEach(c => c.destroyed = true);
-            }
+            scene.ForEach(MarkDestroyed);
             scene.Clear();
             destroys.Clear();
             routines.Clear();
@@ -205,16 +201,28 @@ namespace UnityEngine
                 destroys.Remove(d);
                 d.obj.destroyed = true;
                 if (d.obj is Component c) c.gameObject.components.Remove(c);
-                if (d.obj is GameObject g) g.components.ForEach(x => x.destroyed = true);
-                scene.Remove(d.obj as GameObject);
+                if (d.obj is GameObject g)
+                {
+                    MarkDestroyed(g);
+                    scene.Remove(g);
+                }
             }
             Time.time += Time.deltaTime;
         }
 
-        // Start runs once, before the first Update, on behaviours whose object is active.
+        static void MarkDestroyed(GameObject g)
+        {
+            g.destroyed = true;
+            g.components.ForEach(c => c.destroyed = true);
+        }
+
+        // A behaviour runs, and its coroutines go on, only while it and its object are alive and active.
+        static bool Running(MonoBehaviour b) => !b.destroyed && b.gameObject.activeInHierarchy;
+
+        // Start runs once, before the first Update.
         static void Send(MonoBehaviour b, string method)
         {
-            if (b.destroyed || !b.gameObject.activeInHierarchy || b.started != (method != "Start")) return;
+            if (!Running(b) || b.started != (method != "Start")) return;
             b.started = true;
             Call(b, method);
         }
@@ -235,7 +243,7 @@ namespace UnityEngine
         // A coroutine stops when its object is destroyed or inactive, as in the engine.
         static void Resume(Routine r)
         {
-            if (r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) routines.Remove(r);
+            if (!Running(r.owner)) routines.Remove(r);
             else Step(r);
         }
 
