@@ -13,11 +13,12 @@ public class GoToShop : MonoBehaviour
     {
         var and = SettingController.Instance.android_url;
         var ios = SettingController.Instance.ios_url;
-        // Only the Android link is opened, and only if it contains "http"; otherwise nothing
-        // opens.
-        if (and.Contains("http"))
+        // The iOS link is opened on an iPhone and the Android link elsewhere, only if it contains
+        // "http"; otherwise nothing opens.
+        var url = Application.platform == RuntimePlatform.IPhonePlayer ? ios : and;
+        if (url.Contains("http"))
         {
-            Application.OpenURL(and);
+            Application.OpenURL(url);
         }
         else
         {

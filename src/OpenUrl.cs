@@ -17,11 +17,12 @@ public class OpenUrl : MonoBehaviour
 
     void TaskOnClick()
     {
-        // Only the Android URL is checked and opened; any string without "http" is treated as
-        // empty.
-        if (android_url.Contains("http"))
+        // The iOS URL is opened on an iPhone and the Android URL elsewhere; any string without
+        // "http" is treated as empty.
+        string url = Application.platform == RuntimePlatform.IPhonePlayer ? ios_url : android_url;
+        if (url.Contains("http"))
         {
-            Application.OpenURL(android_url);
+            Application.OpenURL(url);
         }
         else
         {

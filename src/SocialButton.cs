@@ -22,8 +22,8 @@ public class SocialButton : MonoBehaviour
             colorBlock.normalColor = new Color(26f / 255f, 120 / 255f, 182f / 255f, 1);
             tab.GetComponent<Button>().colors = colorBlock;
         }
-        // Hides the first object tagged ScrollView; this throws if none is active.
-        GameObject.FindGameObjectWithTag("ScrollView").SetActive(false);
+        // Hides the first active object tagged ScrollView, if one is still shown.
+        GameObject.FindGameObjectWithTag("ScrollView")?.SetActive(false);
         //Active the social media panel
         socialPanel.SetActive(true);
     }

@@ -148,7 +148,11 @@ namespace UnityEngine
     {
         public static string persistentDataPath { get; } = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "persistent")).FullName;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
+        /// <summary>The stand-in runs as an Android phone unless a test sets another platform.</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
     }
+
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
     /// <summary>
     /// The engine's player loop for a host program: it runs frames of a fixed step and passes taps
@@ -176,6 +180,7 @@ namespace UnityEngine
             destroys.Clear();
             routines.Clear();
             Time.time = 0;
+            Application.platform = RuntimePlatform.Android;
             EasyMobile.RuntimeManager.initialized = false;
         }
 

@@ -144,6 +144,9 @@ public class SceneTests
         Assert.Contains("OpenURL: " + SettingController.Instance.android_url, Run("click StoreButton"));
         SettingController.Instance.android_url = "";
         Assert.Contains("url empty", Run("click StoreButton"));
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        SettingController.Instance.ios_url = "https://example.com/ios-store";
+        Assert.Contains("OpenURL: https://example.com/ios-store", Run("click StoreButton"));
     }
 
     [Fact]
@@ -154,6 +157,9 @@ public class SceneTests
         Assert.Contains("url empty", Run("click ReviewCategoryButton"));
         Get<OpenUrl>("ReviewCategoryButton").SetUrls("https://example.com/reviews", "");
         Assert.Contains("OpenURL: https://example.com/reviews", Run("click ReviewCategoryButton"));
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Get<OpenUrl>("ReviewCategoryButton").SetUrls("https://example.com/reviews", "https://example.com/reviews-ios");
+        Assert.Contains("OpenURL: https://example.com/reviews-ios", Run("click ReviewCategoryButton"));
     }
 
     [Fact]
