@@ -8,7 +8,7 @@ public class MomoTrapButton : MonoBehaviour
 {
     public Sprite spriteStop; public Sprite spritePlay;
     private bool playing;
-    private int i;
+    private int playCount;
 
     /*
     OnClick Play && Stop Sound of Momotrap
@@ -19,10 +19,10 @@ public class MomoTrapButton : MonoBehaviour
         {
             //Playing group sound
             GetComponent<AudioSource>().Play();
-            i++;
+            playCount++;
             // The counter value is passed so a timer from an earlier play can tell it has been
             // superseded by a newer click.
-            StartCoroutine(ResetButton(GetComponent<AudioSource>().clip.length,i ));
+            StartCoroutine(ResetButton(GetComponent<AudioSource>().clip.length,playCount ));
             //Change button Image
             GetComponent<Image>().sprite = spriteStop;
             playing = true;
@@ -40,12 +40,12 @@ public class MomoTrapButton : MonoBehaviour
     /* 
      * Reset the button image to 'stop' to 'play'
     */
-    IEnumerator ResetButton(float delay, int i)
+    IEnumerator ResetButton(float delay, int play)
     {
         yield return new WaitForSeconds(delay);
         // Only the coroutine from the latest play resets the sprite and the state, so the next tap
         // plays again; a stopped or restarted sound leaves older timers doing nothing.
-        if (playing && i == this.i)
+        if (playing && play == playCount)
         {
             GetComponent<Image>().sprite = spritePlay;
             playing = false;
