@@ -57,7 +57,7 @@ public class SoundController : MonoBehaviour
             }
         }
 
-        AudioSource newAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+        AudioSource newAudioSource = gameObject.AddComponent<AudioSource>();
         newAudioSource.clip = prefabCard.GetComponent<AudioSource>().clip;
         newAudioSource.Play();
 
