@@ -11,11 +11,9 @@ public class GoToShop : MonoBehaviour
 
     void TaskOnClick()
     {
-        var and = SettingController.Instance.android_url;
-        var ios = SettingController.Instance.ios_url;
         // The iOS link is opened on an iPhone and the Android link elsewhere, only if it contains
         // "http"; otherwise nothing opens.
-        var url = Application.platform == RuntimePlatform.IPhonePlayer ? ios : and;
+        var url = Application.platform == RuntimePlatform.IPhonePlayer ? SettingController.Instance.ios_url : SettingController.Instance.android_url;
         if (url.Contains("http"))
         {
             Application.OpenURL(url);
