@@ -23,11 +23,11 @@ public class SerializationUtils
                 IFormatter formatter = new BinaryFormatter();
                 retObj = (T)formatter.Deserialize(ms);
             }
-            Debug.Log(("Derialization from byte array succeeded..."));
+            Debug.Log("Derialization from byte array succeeded...");
         }
         catch (System.Exception ex)
         {
-            Debug.Log(("Failed to deserialize from byte array. Reason: " + ex.Message));
+            Debug.Log("Failed to deserialize from byte array. Reason: " + ex.Message);
         }
 
         return retObj;
@@ -51,14 +51,14 @@ public class SerializationUtils
             {
                 IFormatter formatter = new BinaryFormatter();
                 formatter.Serialize(ms, obj);
-                Debug.Log(("Serialization to byte array succeeded..."));
+                Debug.Log("Serialization to byte array succeeded...");
                 // The array is copied out before the using block disposes the stream.
                 return ms.ToArray();
             }
         }
         catch (System.Exception ex)
         {
-            Debug.Log(("Failed to serialize to byte array. Reason: " + ex.Message));
+            Debug.Log("Failed to serialize to byte array. Reason: " + ex.Message);
         }
 
         return null;
@@ -81,11 +81,11 @@ public class SerializationUtils
                 retObj = (T)formatter.Deserialize(f);
                 f.Close();
             }
-            Debug.Log(("Derialization from file succeeded..."));
+            Debug.Log("Derialization from file succeeded...");
         }
         catch (SerializationException ex)
         {
-            Debug.Log(("Failed to deserialize from file. Reason: " + ex.Message));
+            Debug.Log("Failed to deserialize from file. Reason: " + ex.Message);
         }
 
         return retObj;
@@ -113,12 +113,12 @@ public class SerializationUtils
                 formatter.Serialize(f, obj);
                 f.Close();
             }
-            Debug.Log(("Serialization to file succeeded..."));
+            Debug.Log("Serialization to file succeeded...");
             return true;
         }
         catch (SerializationException ex)
         {
-            Debug.Log(("Failed to serialize to file. Reason: " + ex.Message));
+            Debug.Log("Failed to serialize to file. Reason: " + ex.Message);
             return false;
         }
     }
