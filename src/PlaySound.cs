@@ -15,7 +15,7 @@ public class PlaySound : MonoBehaviour
         // Strips a leading number of one to five digits plus " - " from the clip name, e.g. "12 -
         // Laugh" shows as "Laugh".
         string pattern = "^[0-9]{1,5} - ";
-        soundText = System.Text.RegularExpressions.Regex.Replace(soundText, pattern, string.Empty);
+        soundText = Regex.Replace(soundText, pattern, string.Empty);
         //Get Text Component, set soundName Text
         gameObject.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = soundText;
     }
